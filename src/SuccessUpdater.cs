@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class SuccessUpdater : MonoBehaviour
+{
+    [SerializeField]
+    private RFLabelValueIndicator YourTimeIndicator;
+
+    [SerializeField]
+    private RFLabelValueIndicator BestTimeIndicator;
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+
+    public void SetLevelTimes( LevelCompleteData levelData )
+    {
+        // With null data, both indicators keep whatever they showed before.
+        if ( levelData != null )
+        {
+            YourTimeIndicator.SetValue( levelData.LevelTimeAsMinutesSeconds() );
+            BestTimeIndicator.SetValue( levelData.BestTimeAsMinutesSeconds() );
+        }
+    }
+
+}
