@@ -3,14 +3,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 
-public class LevelSelectEvent : UnityEvent<int> {}
-
-
-public class LevelSelect : MonoBehaviour
+public partial class LevelSelect : MonoBehaviour
 {
-    public LevelSelectEvent OnLevelSelected = new LevelSelectEvent();
-
-
     [SerializeField]
     private LevelSelectButton[] LevelSelectButtons;
 

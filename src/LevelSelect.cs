@@ -5,7 +5,7 @@ public class LevelSelectEvent : UnityEngine.Events.UnityEvent<int>
 {
 }
 
-public class LevelSelect : MonoBehaviour
+public partial class LevelSelect : MonoBehaviour
 {
     /// <summary>
     /// Always builds this many slots, whatever the game's level count.
@@ -20,21 +20,9 @@ public class LevelSelect : MonoBehaviour
 
     public LevelSelectEvent OnLevelSelected = new LevelSelectEvent();
 
-    // Use this for initialization
-    void Start()
-    {
-
-    }
-
     private void OnEnable()
     {
         LoadButtons();
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
-
     }
 
     /// <summary>
