@@ -219,7 +219,7 @@ public class PartsTests
             Assert.Equal(new[] { "a", "b" }, received);
             Assert.True(client.Connected());
         }
-        for (int i = 0; i < 500 && client.Connected(); i++)
+        for (int i = 0; i < 500 && client.client_socket != null; i++)
         {
             Thread.Sleep(10);
         }
