@@ -66,6 +66,20 @@ public static class Play
 
     public static string Text(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
 
+    public static float Y(string name) => Find(name).transform.position.y;
+
+    public static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
+    /// <summary>
+    /// Catches what the game logs from here on, such as the sounds it plays.
+    /// </summary>
+    public static StringWriter Log()
+    {
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        return log;
+    }
+
     public static void Click(string name, int frames = 1)
     {
         Host.Click(Find(name));
