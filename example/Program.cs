@@ -42,6 +42,6 @@ while ((line = Console.ReadLine()) != null)
     }
     catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
     {
-        Console.WriteLine(e + "\n" + Help);
+        Console.WriteLine(e.Message + "\n" + Help);
     }
 }

@@ -491,9 +491,9 @@ namespace UnityEngine
         {
             if (go != null && go.activeInHierarchy)
             {
-                foreach (Component handler in go.components.Where(c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)).ToArray())
+                foreach (T handler in go.components.OfType<T>().ToArray())
                 {
-                    send((T)(object)handler);
+                    send(handler);
                 }
             }
         }

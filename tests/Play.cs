@@ -26,6 +26,7 @@ public static class Play
     /// </summary>
     public static void Restart()
     {
+        Scenes.Register();
         GlobalGameManager._instance = null;
         GlobalGameManager.Paused = false;
         GlobalGameManager.LastCompletedLevel = 0;
@@ -36,7 +37,6 @@ public static class Play
         GlobalGameManager.AdModCheck = 2;
         GlobalGameManager.AdsViewed = 0;
         DebugInfo.Instance = null;
-        Scenes.Register();
     }
 
     public static void Load(string scene, int frames = 1)
