@@ -66,6 +66,22 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> LiveObjects() => loaded.ToArray().SelectMany(s => s.roots.ToArray()).SelectMany(Tree);
 
+        internal static IEnumerable<GameObject> ActiveObjects() => LiveObjects().Where(g => g.activeInHierarchy);
+
+        /// <summary>
+        /// Every instance field of the type and its bases, down to but not including stop.
+        /// </summary>
+        internal static IEnumerable<FieldInfo> Fields(Type type, Type stop)
+        {
+            for (Type t = type; t != stop; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    yield return f;
+                }
+            }
+        }
+
         private static List<MonoBehaviour> Behaviours() => LiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
         /// <summary>
@@ -183,15 +199,12 @@ namespace UnityEngine
         /// </summary>
         private static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
+            foreach (FieldInfo f in Fields(from.GetType(), typeof(Component)))
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType))
                 {
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType))
-                    {
-                        object value = f.GetValue(from);
-                        f.SetValue(to, value is Object o && map.TryGetValue(o, out Object mapped) ? mapped : value);
-                    }
+                    object value = f.GetValue(from);
+                    f.SetValue(to, value is Object o && map.TryGetValue(o, out Object mapped) ? mapped : value);
                 }
             }
         }
@@ -450,15 +463,8 @@ namespace UnityEngine
             for (int i = 0; i < namesAndValues.Length; i += 2)
             {
                 var name = (string)namesAndValues[i];
-                FieldInfo field = null;
-                for (Type t = target.GetType(); field == null && t != null; t = t.BaseType)
-                {
-                    field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                }
-                if (field == null)
-                {
-                    throw new MissingFieldException(target.GetType().Name, name);
-                }
+                FieldInfo field = Engine.Fields(target.GetType(), null).FirstOrDefault(f => f.Name == name)
+                    ?? throw new MissingFieldException(target.GetType().Name, name);
                 object value = namesAndValues[i + 1];
                 field.SetValue(target, field.FieldType.IsPrimitive ? Convert.ChangeType(value, field.FieldType) : value);
                 if (target is MonoBehaviour mb)

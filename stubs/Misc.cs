@@ -136,7 +136,7 @@ namespace UnityEngine
         /// <summary>
         /// The camera on the object tagged "MainCamera".
         /// </summary>
-        public static Camera main => Engine.LiveObjects().FirstOrDefault(g => g.tag == "MainCamera" && g.activeInHierarchy)?.GetComponent<Camera>();
+        public static Camera main => Engine.ActiveObjects().FirstOrDefault(g => g.tag == "MainCamera")?.GetComponent<Camera>();
 
         /// <summary>
         /// Orthographic: the screen's centre is the camera's position, and its height spans

@@ -50,7 +50,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float seconds) => Engine.ScheduleDestroy(obj, seconds);
 
         public static T FindObjectOfType<T>() where T : Object =>
-            Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
+            Engine.ActiveObjects().SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
     }
 
     public sealed class GameObject : Object

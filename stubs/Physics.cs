@@ -96,7 +96,7 @@ namespace UnityEngine
             new RaycastHit2D { collider = Colliders().FirstOrDefault(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Contains(origin)) };
 
         private static List<Collider2D> Colliders() =>
-            Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            Engine.ActiveObjects().SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
 
         /// <summary>
         /// Moves awake bodies by velocity × deltaTime, then sends OnCollisionEnter2D to both sides of
@@ -104,7 +104,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            foreach (Rigidbody2D body in Engine.LiveObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Engine.ActiveObjects().Select(g => g.GetComponent<Rigidbody2D>()).ToList())
             {
                 if (body != null && !body.IsSleeping())
                 {
