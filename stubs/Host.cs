@@ -510,8 +510,8 @@ namespace UnityEngine
         public static GameObject Find(string name) => Engine.LiveObjects().FirstOrDefault(g => g.name == name);
 
         /// <summary>
-        /// The screen: the loaded scenes, then each active object with its position and what its
-        /// Text, Slider and Button show.
+        /// The screen: the loaded scenes, then each active object with its position, its z angle
+        /// when it is turned, and what its Text, Slider and Button show.
         /// </summary>
         public static string Print()
         {
@@ -523,6 +523,8 @@ namespace UnityEngine
                     return;
                 }
                 sb.Append(indent + go.name + " " + (Vector2)go.transform.position);
+                double angle = Math.Round(go.transform.eulerAngles.z, 2) % 360;
+                sb.Append(angle != 0 ? " " + angle + "°" : "");
                 Text text = go.GetComponent<Text>();
                 Slider slider = go.GetComponent<Slider>();
                 Button button = go.GetComponent<Button>();

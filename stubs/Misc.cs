@@ -25,7 +25,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        private static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PaddleBall");
+        private static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "PaddleBall");
 
         /// <summary>
         /// A folder of the user's unless the host points it elsewhere; it exists once read.

@@ -224,6 +224,15 @@ public class PartsTests
             Thread.Sleep(10);
         }
         Assert.False(client.Connected());
+
+        for (int i = 0; i < 20; i++)
+        {
+            client.Connect("127.0.0.1", port);
+            client.Write("hello\n");
+            client.Close();
+        }
+        Assert.False(client.Connected());
+        Assert.Null(client.client_socket);
         listener.Stop();
 
         client.Connect("127.0.0.1", port, (c, status) => statuses.Add(status));

@@ -206,6 +206,13 @@ namespace LantaNor
                 threadRun = false;
             }
 
+            // Called from another thread, the worker is let finish first: it closes everything
+            // itself on its way out.
+            if (updateDataThread != null && updateDataThread != Thread.CurrentThread)
+            {
+                updateDataThread.Join();
+            }
+
             if (streamReader != null)
             {
                 streamReader.Close();
