@@ -65,12 +65,13 @@ public class CountdownTimer : MonoBehaviour
 
     private void updateDisplay()
     {
-        var tsec = timeLeft;
+        var tsec = System.Math.Round( timeLeft, 2 );
         var secLeft = System.Math.Truncate( tsec );
-        // Shows whole seconds, then hundredths. For example, 12.25 displays as "12:25".
+        // Shows whole seconds, then the hundredths, rounded and in two digits. For example, 12.05
+        // displays as "12:05".
         var remainder = (tsec - secLeft) * 100;
 
-        string val = string.Format("{0}:{1}", secLeft, remainder.ToString( "n0" ) );
+        string val = string.Format("{0}:{1}", secLeft, remainder.ToString( "00" ) );
 
         DisplayIndicator.SetValue( val );
     }

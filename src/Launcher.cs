@@ -35,6 +35,7 @@ public class Launcher : MonoBehaviour
     private float MissileLifetime = 1;
 
     private List<MissileMover> CachedObjects;
+    private List<MissileMover> AllObjects;
     private float nextFire;
 
     private void Awake()
@@ -43,6 +44,7 @@ public class Launcher : MonoBehaviour
         // fired.
         LaunchItemPrefab.SetActive( false );
         CachedObjects = new List<MissileMover>();
+        AllObjects = new List<MissileMover>();
     }
 
     private void Start()
@@ -57,23 +59,24 @@ public class Launcher : MonoBehaviour
             mover.LifeTime = MissileLifetime;
 
             CachedObjects.Add( mover );
+            AllObjects.Add( mover );
         }
     }
 
     /// <summary>
-    /// Pooled missiles were created without a parent, so they are not removed along with the
-    /// launcher.
+    /// Missiles were created without a parent, so they are not removed along with the launcher.
+    /// All of them go here, those in flight too.
     /// </summary>
     private void OnDestroy()
     {
-        while ( CachedObjects.Count > 0 )
+        while ( AllObjects.Count > 0 )
         {
-            var obj = CachedObjects[0];
+            var obj = AllObjects[0];
             if ( obj != null && obj.gameObject != null )
             {
                 Destroy( obj.gameObject );
             }
-            CachedObjects.RemoveAt( 0 );
+            AllObjects.RemoveAt( 0 );
         }
     }
 

@@ -23,7 +23,8 @@ public class LevelCompleteData
         if (this.LevelNumber == level)
         {
             this.LevelTime = newTime;
-            // Sets the flag on a new best but never clears it on a slower run.
+            // Set on a new best and cleared on a slower run.
+            this.IsLastTimeFastest = false;
             if ((this.FastestTime == -1) || (this.LevelTime < this.FastestTime))
             {
                 this.IsLastTimeFastest = true;
@@ -43,15 +44,16 @@ public class LevelCompleteData
 
     public static string GetSeconds(float value )
     {
-        return Math.Truncate(value).ToString("n0");
+        return Math.Truncate((decimal)value).ToString("n0");
     }
 
     /// <summary>
-    /// Truncates to hundredths with no zero padding: 12.05 gives "12.5".
+    /// Truncates to two-digit hundredths: 12.05 gives "05". The float is read as the decimal it
+    /// shows, so 12.05 does not become 12.0499.
     /// </summary>
     public static string GetMillieseconds(float value)
     {
-        double seconds = Math.Truncate(value);
-        return Math.Truncate((value - seconds) * 100).ToString("n0");
+        decimal seconds = Math.Truncate((decimal)value);
+        return Math.Truncate(((decimal)value - seconds) * 100).ToString("00");
     }
 }

@@ -44,7 +44,7 @@ public class GameTests
         Assert.NotNull(Play.Find("SelectLevel_49"));
         Assert.Null(Play.Find("SelectLevel_50"));
         Assert.Equal("12.50", BestTime(0));
-        Assert.Equal("20.0", BestTime(1));
+        Assert.Equal("20.00", BestTime(1));
         Assert.Equal(new[] { true, true, true, false, false }, Enumerable.Range(0, 5).Select(Open));
         Assert.True(Play.Find("SelectLevel_3").transform.Find("LockImage").gameObject.activeSelf);
 
@@ -241,7 +241,7 @@ public class GameTests
         Play.Click("Unlock");
         Play.Click("Close");
         Play.Click("Select", 2);
-        Assert.All(Enumerable.Range(0, 50), i => Assert.Equal("120.0", BestTime(i)));
+        Assert.All(Enumerable.Range(0, 50), i => Assert.Equal("120.00", BestTime(i)));
         Play.Restart();
         Assert.Equal(50, GlobalGameManager.Instance.TimesManager.levelCompleteData.Count);
     }

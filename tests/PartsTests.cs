@@ -28,7 +28,7 @@ public class PartsTests
         Assert.Equal("", text.text);
 
         timer.BeginCountdown(1);
-        Assert.Equal("1:0", text.text);
+        Assert.Equal("1:00", text.text);
         Host.Step(30);
         Assert.Equal("0:50", text.text);
         timer.Pause();
@@ -36,7 +36,7 @@ public class PartsTests
         Assert.Equal("0:50", text.text);
         timer.Resume();
         Host.Step(60);
-        Assert.Equal("0:0", text.text);
+        Assert.Equal("0:00", text.text);
         Assert.Equal(1, ends);
     }
 
@@ -225,6 +225,25 @@ public class PartsTests
         }
         Assert.False(client.Connected());
 
+        client.Connect("127.0.0.1", port);
+        using (TcpClient first = listener.AcceptTcpClient())
+        {
+            client.Connect("127.0.0.1", port);
+            first.GetStream().ReadTimeout = 5000;
+            Assert.Equal(0, first.GetStream().Read(new byte[1]));
+        }
+        using (TcpClient server = listener.AcceptTcpClient())
+        {
+            client.Write(new string('x', 32 << 20));
+            Thread.Sleep(500);
+            server.Client.LingerState = new LingerOption(true, 0);
+        }
+        for (int i = 0; i < 500 && client.client_socket != null; i++)
+        {
+            Thread.Sleep(10);
+        }
+        Assert.Null(client.client_socket);
+
         for (int i = 0; i < 20; i++)
         {
             client.Connect("127.0.0.1", port);
@@ -249,8 +268,9 @@ public class PartsTests
         Assert.Equal(3, times.levelCompleteData.Count);
         Assert.Equal(1, times.GetFirstLevelWithNoTime());
         LevelCompleteData third = times.AddTime(40, 3);
-        Assert.Equal("40.0", third.LevelTimeAsMinutesSeconds());
+        Assert.Equal("40.00", third.LevelTimeAsMinutesSeconds());
         Assert.Equal("30.50", third.BestTimeAsMinutesSeconds());
+        Assert.Equal("1.05", new LevelCompleteData { LevelTime = 1.05f }.LevelTimeAsMinutesSeconds());
 
         times.levelCompleteData[0].SetLevelTime(7, 5);
         Assert.Null(times.AddTime(10, 1));

@@ -110,8 +110,18 @@ namespace LantaNor
 
                     if (cur_write_data != null && streamWriter != null && streamWriter.BaseStream != null)
                     {
-                        streamWriter.Write(cur_write_data);
-                        streamWriter.Flush();
+                        // A reset connection ends the loop, so Close below still releases
+                        // everything.
+                        try
+                        {
+                            streamWriter.Write(cur_write_data);
+                            streamWriter.Flush();
+                        }
+                        catch (IOException)
+                        {
+                            threadRun = false;
+                            continue;
+                        }
                     }
 
                     // 2) Handle Read
@@ -123,7 +133,16 @@ namespace LantaNor
                         string cur_data = null;
 
                         // One read may hold part of a message, several messages, or both.
-                        int read = streamReader.Read(buffer, 0, read_buffer_size);
+                        int read;
+                        try
+                        {
+                            read = streamReader.Read(buffer, 0, read_buffer_size);
+                        }
+                        catch (IOException)
+                        {
+                            threadRun = false;
+                            continue;
+                        }
                         if (read > 0)
                         {
                             cur_data = new string(buffer, 0, read);
@@ -300,6 +319,8 @@ namespace LantaNor
             // Setup socket connection.
             if (socketConnection != null)
             {
+                // Stops the old worker and closes the old connection before the fields are reused.
+                Close();
                 socketConnection = null;
                 networkStream = null;
                 streamWriter = null;
