@@ -33,13 +33,13 @@ public class LevelCompleteData
         }
     }
 
-    public string LevelTimeAsMinutesSeconds()
+    public string LevelTimeAsSecondsHundredths()
     {
-        return string.Format("{0}.{1}", LevelCompleteData.GetSeconds(this.LevelTime), LevelCompleteData.GetMillieseconds(this.LevelTime)); 
+        return string.Format("{0}.{1}", LevelCompleteData.GetSeconds(this.LevelTime), LevelCompleteData.GetHundredths(this.LevelTime)); 
     }
-    public string BestTimeAsMinutesSeconds()
+    public string BestTimeAsSecondsHundredths()
     {
-        return string.Format("{0}.{1}", LevelCompleteData.GetSeconds(this.FastestTime), LevelCompleteData.GetMillieseconds(this.FastestTime));
+        return string.Format("{0}.{1}", LevelCompleteData.GetSeconds(this.FastestTime), LevelCompleteData.GetHundredths(this.FastestTime));
     }
 
     public static string GetSeconds(float value )
@@ -51,7 +51,7 @@ public class LevelCompleteData
     /// Truncates to two-digit hundredths: 12.05 gives "05". The float is read as the decimal it
     /// shows, so 12.05 does not become 12.0499.
     /// </summary>
-    public static string GetMillieseconds(float value)
+    public static string GetHundredths(float value)
     {
         decimal seconds = Math.Truncate((decimal)value);
         return Math.Truncate(((decimal)value - seconds) * 100).ToString("00");

@@ -52,7 +52,7 @@ public class LevelSelectButton : MonoBehaviour
             // Unlocked levels with no recorded time show no best time.
             if (completeData.FastestTime > 0.0f)
             {
-                this.BestTimeText.text = completeData.BestTimeAsMinutesSeconds();
+                this.BestTimeText.text = completeData.BestTimeAsSecondsHundredths();
             }
         }
     }

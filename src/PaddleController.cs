@@ -35,12 +35,12 @@ public class PaddleController : MonoBehaviour
         var left = LeftPusher.position;
         var right = RightPusher.position;
 
-        float positive = ( left.y >= right.y ) ? left.y : right.y;
-        float negative = ( left.y >= right.y ) ? left.y - right.y : right.y - left.y;
+        float higherY = ( left.y >= right.y ) ? left.y : right.y;
+        float gap = ( left.y >= right.y ) ? left.y - right.y : right.y - left.y;
 
         // The higher pusher minus half the gap is the midpoint. For example, pushers at 3 and 1
         // give 2, minus yDiff.
-        pos.y = positive - ( negative / 2 ) - yDiff;
+        pos.y = higherY - ( gap / 2 ) - yDiff;
 
         // The rotation is negated, so a higher left pusher tilts the paddle with its left end up.
         var angle = Mathf.Atan2( left.y - right.y, right.x - left.x ) * Mathf.Rad2Deg;

@@ -87,7 +87,7 @@ public class SceneLogicMain : MonoBehaviour {
 
         // A Level_N scene already open in the editor wins over both, and is not loaded a second
         // time.
-        int preloadedScene = this.IsInitialStartLevel();
+        int preloadedScene = this.FindPreloadedLevel();
         if (preloadedScene > -1) {
             StartingLevel = preloadedScene;
         }
@@ -117,7 +117,7 @@ public class SceneLogicMain : MonoBehaviour {
         SceneManager.sceneLoaded -= HandleSceneLoaded;
     }
 
-    private int IsInitialStartLevel() {
+    private int FindPreloadedLevel() {
 
         // Scene names run from Level_1 to Level_maxLevelScenes; -1 means none is loaded.
         for (int i = 1; i <= maxLevelScenes; i++) {

@@ -23,8 +23,8 @@ public class SuccessUpdater : MonoBehaviour
         // With null data, both indicators keep whatever they showed before.
         if ( levelData != null )
         {
-            YourTimeIndicator.SetValue( levelData.LevelTimeAsMinutesSeconds() );
-            BestTimeIndicator.SetValue( levelData.BestTimeAsMinutesSeconds() );
+            YourTimeIndicator.SetValue( levelData.LevelTimeAsSecondsHundredths() );
+            BestTimeIndicator.SetValue( levelData.BestTimeAsSecondsHundredths() );
         }
     }
 

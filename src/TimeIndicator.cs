@@ -7,6 +7,6 @@ public class TimeIndicator : RFLabelValueIndicator
 {
     public void SetValue( float seconds )
     {
-        SetValue( string.Format( "{0}.{1}", LevelCompleteData.GetSeconds( seconds ), LevelCompleteData.GetMillieseconds( seconds ) ) );
+        SetValue( string.Format( "{0}.{1}", LevelCompleteData.GetSeconds( seconds ), LevelCompleteData.GetHundredths( seconds ) ) );
     }
 }

@@ -106,7 +106,7 @@ public class GameTests
         Assert.Equal(Play.Text("YourTime"), Play.Text("BestTime"));
         var saved = new LevelTimesManager();
         Assert.True(saved.LoadTimes());
-        Assert.Equal(Play.Text("BestTime"), saved.GetCompleteDataItem(0).BestTimeAsMinutesSeconds());
+        Assert.Equal(Play.Text("BestTime"), saved.GetCompleteDataItem(0).BestTimeAsSecondsHundredths());
         Assert.Equal(1, PlayerPrefs.GetInt("LastLevelCompleted"));
         Assert.False(Play.Loaded("Level_1"));
 
@@ -256,8 +256,8 @@ public class GameTests
         BallTo(2.5f, 3.5f);
         Assert.True(Play.Loaded("Outro"));
         LevelCompleteData last = GlobalGameManager.Instance.TimesManager.GetCompleteDataItem(49);
-        Assert.Equal(last.LevelTimeAsMinutesSeconds(), Play.Text("YourTime"));
-        Assert.Equal(last.BestTimeAsMinutesSeconds(), Play.Text("BestTime"));
+        Assert.Equal(last.LevelTimeAsSecondsHundredths(), Play.Text("YourTime"));
+        Assert.Equal(last.BestTimeAsSecondsHundredths(), Play.Text("BestTime"));
 
         Play.Click("Replay", 2);
         Assert.True(Play.Loaded("Level_50"));

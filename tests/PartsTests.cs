@@ -268,9 +268,9 @@ public class PartsTests
         Assert.Equal(3, times.levelCompleteData.Count);
         Assert.Equal(1, times.GetFirstLevelWithNoTime());
         LevelCompleteData third = times.AddTime(40, 3);
-        Assert.Equal("40.00", third.LevelTimeAsMinutesSeconds());
-        Assert.Equal("30.50", third.BestTimeAsMinutesSeconds());
-        Assert.Equal("1.05", new LevelCompleteData { LevelTime = 1.05f }.LevelTimeAsMinutesSeconds());
+        Assert.Equal("40.00", third.LevelTimeAsSecondsHundredths());
+        Assert.Equal("30.50", third.BestTimeAsSecondsHundredths());
+        Assert.Equal("1.05", new LevelCompleteData { LevelTime = 1.05f }.LevelTimeAsSecondsHundredths());
 
         times.levelCompleteData[0].SetLevelTime(7, 5);
         Assert.Null(times.AddTime(10, 1));

@@ -60,20 +60,20 @@ namespace LantaNor
 						if (d.isColor(pixColor))
 						{
 							// Each pixel is one world unit, shifted by the offsets.
-							GameObject tszGo = GameObject.Instantiate<GameObject>(d.Prefab, new Vector3(x + this.XOffset, y + this.YOffset, 0), Quaternion.identity);
+							GameObject spawned = GameObject.Instantiate<GameObject>(d.Prefab, new Vector3(x + this.XOffset, y + this.YOffset, 0), Quaternion.identity);
 
 
-							Transform tszContainer = d.Container;
-							if (tszContainer == null)
+							Transform container = d.Container;
+							if (container == null)
 							{
-								tszContainer = DefaultContainer;
+								container = DefaultContainer;
 							}
 
-							if (tszContainer != null)
+							if (container != null)
 							{
 								// worldPositionStays false keeps the pixel position as a local
 								// offset inside the container.
-								tszGo.transform.SetParent(tszContainer, false);
+								spawned.transform.SetParent(container, false);
 							}
 							// First matching mapping wins, so at most one prefab is placed per
 							// pixel.
