@@ -95,7 +95,7 @@ public class LevelTimesManager
         {
             if (i >= this.levelCompleteData.Count)
             {
-                LevelCompleteData lData = this.AddTime(120.0f, (i + 1), false);
+                this.AddTime(120.0f, i + 1, false);
             }
         }
         this.SaveTimes();

@@ -21,7 +21,7 @@ public class LevelsReset : MonoBehaviour {
 
     public void UnlockAll()
     {
-        GlobalGameManager.Instance.TimesManager.UnlockAllUpTo(50);
+        GlobalGameManager.Instance.TimesManager.UnlockAllUpTo(GlobalGameManager.MAX_LEVELS);
     }
 
 }

@@ -26,7 +26,7 @@ public class ObstacleHitHandler : MonoBehaviour
             // The scale is 50 plus the ball's speed plus a random 0–49, since the integer Range
             // excludes its max.
             var force = 50.0f + rigid.velocity.magnitude + Random.Range( 0, 50 );
-            rigid.AddForceAtPosition( (Vector2)( diff ) * force , (Vector2)transform.position, ForceMode2D.Impulse );
+            rigid.AddForceAtPosition( diff * force, transform.position, ForceMode2D.Impulse );
         }
         else
         {

@@ -152,11 +152,11 @@ public class PushController : MonoBehaviour
         var direction = Vector2.zero;
         // A zero-direction raycast acts as a point test at that world position, limited to the
         // PaddlePushers layer.
-        var hit = Physics2D.Raycast( (Vector2)mp, direction, float.MaxValue, touchLayerMask );
+        var hit = Physics2D.Raycast( mp, direction, float.MaxValue, touchLayerMask );
 
         // The hit must be this pusher's own collider, so touching the partner leaves this one
         // alone.
-        if ( (bool)hit && hit.collider.gameObject == gameObject )
+        if ( hit && hit.collider.gameObject == gameObject )
         {
             value = true;
         }
